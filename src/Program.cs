@@ -48,17 +48,21 @@ namespace set_env
                 string name = args[2];
                 // Strips every caret from the value.
                 string value = args[3].Replace("^","");
+                string expandable = null;
 
                 // APPEND actually prepends: the new value goes before the existing one, separated
-                // by ";". Example: value "C:\bin", current "C:\a" gives "C:\bin;C:\a". A substring
-                // match counts as present, so "C:\b" is skipped when "C:\bin" exists.
+                // by ";". Example: value "C:\bin", current "C:\a" gives "C:\bin;C:\a". It is skipped
+                // when already an entry. An expandable string stays one.
                 if (action == "APPEND")
                 {
-                    string current = GetVarValue(GetRegistryTarget(target), name);
+                    RegistryKey key = GetRegistryTarget(target);
+                    string current = GetVarValue(key, name);
+                    if (current != "" && key.GetValueKind(name) == RegistryValueKind.ExpandString) expandable = key.Name;
+                    key?.Dispose();
 
-                    if( !current.Contains(value) )
+                    if( Array.IndexOf(current.Split(';'), value) < 0 )
                     {
-                        value = value + ";" + current;
+                        value = current == "" ? value : value + ";" + current;
                     } else
                     {
                         value = current;
@@ -66,6 +70,10 @@ namespace set_env
                 }
 
                 Environment.SetEnvironmentVariable(name, value, GetTarget(target));
+                if (expandable != null)
+                {
+                    Registry.SetValue(expandable, name, value, RegistryValueKind.ExpandString);
+                }
             }
             else
             {

@@ -1,6 +1,5 @@
-// Stand-in for Windows, which this machine lacks. Off Windows, Mono's System.Environment stores
-// nothing for the User and Machine targets; this class keeps them where Windows does, in the
-// registry, which Mono keeps in files. Inside namespace set_env it is found before System.Environment.
+// Stand-in for Windows: off it, Mono stores no User or Machine variables, so this class keeps them
+// in the registry as Windows does. Inside namespace set_env it is found before System.Environment.
 using System;
 using Microsoft.Win32;
 

@@ -42,11 +42,13 @@ public class ProgramTests
     [Fact]
     public void AppendPutsValueInFrontOfMachineVariableOnce()
     {
-        string name = NewName();
-        Run("MACHINE NEW " + name + @" %SystemRoot%\\a");
+        string name = NewName(), path = @"SYSTEM\CurrentControlSet\Control\Session Manager\Environment";
+        using (RegistryKey created = Registry.LocalMachine.CreateSubKey(path)) created.SetValue(name, @"%SystemRoot%\a", RegistryValueKind.ExpandString);
+        Run("MACHINE APPEND " + name + @" C:\\bin");
         Run("MACHINE APPEND " + name + @" C:\\bin");
         Run("MACHINE APPEND " + name + @" C:\\b");
-        RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Session Manager\Environment");
-        Assert.Equal(@"C:\bin;%SystemRoot%\a", key.GetValue(name, "", RegistryValueOptions.DoNotExpandEnvironmentNames));
+        RegistryKey key = Registry.LocalMachine.OpenSubKey(path);
+        Assert.Equal(@"C:\b;C:\bin;%SystemRoot%\a", key.GetValue(name, "", RegistryValueOptions.DoNotExpandEnvironmentNames));
+        Assert.Equal(RegistryValueKind.ExpandString, key.GetValueKind(name));
     }
 }
